@@ -59,7 +59,7 @@ public static class Program {
 
 	static void Show (Transform t, int depth) {
 		GameObject o = t.gameObject;
-		if (!o.activeSelf) {
+		if (!o.activeInHierarchy) {
 			return;
 		}
 		string line = "";

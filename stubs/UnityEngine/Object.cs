@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
@@ -38,24 +39,23 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		internal List<Component> components = new List<Component> ();
 		internal bool destroyed;
+		bool active = true;
 
 		public GameObject (string name) {
 			this.name = name;
-			activeSelf = true;
 			transform = new RectTransform ();
 			transform.gameObject = this;
 			SceneManager.objects.Add (this);
 		}
 
 		public Transform transform { get; private set; }
-		public bool activeSelf { get; private set; }
 
 		public bool activeInHierarchy {
-			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive (bool value) {
-			activeSelf = value;
+			active = value;
 		}
 
 		public T GetComponent<T> () {
@@ -76,7 +76,7 @@ namespace UnityEngine {
 
 		internal GameObject Copy (Transform parent) {
 			GameObject copy = new GameObject (name);
-			copy.activeSelf = activeSelf;
+			copy.active = active;
 			copy.transform.parent = parent;
 			copy.transform.localPosition = transform.localPosition;
 			copy.transform.localRotation = transform.localRotation;
@@ -138,11 +138,11 @@ namespace UnityEngine {
 		}
 
 		internal void Call (string method) {
-			var m = GetType ().GetMethod (method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			var m = GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m != null) {
 				try {
 					m.Invoke (this, null);
-				} catch (System.Reflection.TargetInvocationException e) {
+				} catch (TargetInvocationException e) {
 					Debug.LogError (e.InnerException);
 				}
 			}
