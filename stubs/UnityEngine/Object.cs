@@ -59,6 +59,9 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T> () {
+			if (destroyed) {
+				throw new InvalidOperationException ("The object " + name + " has been destroyed but is still accessed.");
+			}
 			foreach (Component c in components) {
 				if (c is T) {
 					return (T)(object)c;
