@@ -164,6 +164,7 @@ public static class Scenes {
 			game.colorList [i] = new Material { name = color };
 			AddButton (color, game.buttonPanel, () => game.checkColorInVisible (color));
 		}
+		// the piece templates are active in a hidden holder, so that their clones show on the canvas
 		GameObject templates = Make ("Templates", null);
 		templates.SetActive (false);
 		game.chessTemplates = new GameObject[6];
