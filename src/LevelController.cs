@@ -190,6 +190,10 @@ public class LevelController : MonoBehaviour {
         {
             PlayerPrefs.SetInt("thirdScore", point);
         }
+
+        firstScore = PlayerPrefs.GetInt("firstScore");
+        secondScore = PlayerPrefs.GetInt("secondScore");
+        thirdScore = PlayerPrefs.GetInt("thirdScore");
     }
 
 

@@ -117,9 +117,12 @@ public class ShopController : MonoBehaviour {
 	public void buyCheese(int i)
 	{
 		int myCheeseValue = cheeseValues[i];
+		totalCoin = PlayerPrefs.GetInt ("totalCoin");
 		totalCoin -= myCheeseValue;
 		PlayerPrefs.SetInt("totalCoin", totalCoin);
 		setCheeseBuyInfo (i);
+		buyCheeseValues [i] = 1;
+		setPanelViews ();
 		showPanels[i].SetActive(true);
 		buyPanels[i].SetActive(false);
 		totalCoinText.GetComponent<Text>().text = totalCoin.ToString("0");

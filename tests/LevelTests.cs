@@ -116,6 +116,8 @@ public class LevelTests {
 		Assert.Equal ("Purchase is made", shop.infoText.text);
 		Program.Run ("wait 2.1");
 		Assert.False (shop.infoPanel.activeInHierarchy);
+		Program.Run ("click BuyBishop");
+		Assert.Equal (30, PlayerPrefs.GetInt ("totalCoin"));
 	}
 
 	[Fact]
